@@ -49,7 +49,7 @@ public class ConnectFBClassementMenu : Menu
         if (!Player.LAUNCH_FB_CONNECT)
         {
             Player.LAUNCH_FB_CONNECT = true;
-            OnlineManager.onLoadFBPictureResponse = this.OnFBPictureLoaded;
+            OnlineManager.onLoadFBPictureResponse = OnFBPictureLoaded;
             FacebookAndroid.init(true);
             string[] perms = new string[2] { "email", "user_birthday" };
             FacebookAndroid.loginWithReadPermissions(perms);

@@ -98,7 +98,7 @@ public class LoadQuestionsMenu : Menu
 	{
 		if(PlayerPrefs.HasKey("Questions"))
 		{
-			Hashtable questions = (Hashtable)MiniJSON.JsonDecode(RC4.Decrypt("Youplaaaaa!!",PlayerPrefs.GetString("Questions")));
+			Hashtable questions = (Hashtable)MiniJSON.JsonDecode(RC4.Decrypt("RC4_KEY_PLACEHOLDER",PlayerPrefs.GetString("Questions")));
 			Utils.SetQuestions(questions);
 			
 			if(!Application.isEditor)
