@@ -625,6 +625,7 @@ public static class OnlineManager
 		Player.LAUNCH_FB_CONNECT = false;
 		Player.GET_FB_ACCESS_TOKEN = false;
 		Debug.Log("Facebook login failed: " + error.message);
+		GetAccessToken(); // sans session valide : écran hors ligne selon le menu courant
 	}
 	
 	private static void OnEventFacebookGraphRequest(object obj)

@@ -14,7 +14,7 @@ public static class Player{
 	public static string email = string.Empty;
 	public static string birthday = string.Empty;
 	public static string ukey = string.Empty;
-	public static string langue = "fr";
+	public static string langue = PlayerPrefs.HasKey("deviceLang") && !PlayerPrefs.GetString("deviceLang").Contains("fr") ? "en" : "fr"; // lu dès les Awake (MenuBar), avant Initialize
 	public static Texture2D picture; 
 	public static string urlPicture = string.Empty;
 	public static ArrayList userAnswers = new ArrayList();

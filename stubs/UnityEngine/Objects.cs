@@ -61,6 +61,7 @@ public class Object {
 public sealed class GameObject : Object {
 	internal readonly List<Component> components = new List<Component>();
 	public bool activeSelf { get; internal set; }
+	internal bool wasActive;
 	public Transform transform { get; private set; }
 
 	public GameObject(string name) {
@@ -77,6 +78,7 @@ public sealed class GameObject : Object {
 	}
 
 	public void SetActive(bool value) {
+		if (activeInHierarchy) wasActive = true;
 		activeSelf = value;
 		Host.Changed(this);
 	}
@@ -124,11 +126,19 @@ public sealed class GameObject : Object {
 
 	public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-	// The permissive scene: a concrete component the object lacks is added.
+	// The permissive scene: a concrete component the object lacks is added, as if it had been there
+	// all along (so it has awoken if the object was ever active).
 	public Component GetComponent(Type type) {
 		foreach (Component c in components)
 			if (type.IsInstanceOfType(c)) return c;
-		return type.IsAbstract ? null : AddComponent(type);
+		if (type.IsAbstract) return null;
+		Component added = AddComponent(type);
+		MonoBehaviour b = added as MonoBehaviour;
+		if (b != null && wasActive && !b.awoken) {
+			b.awoken = true;
+			Host.Send(b, "Awake");
+		}
+		return added;
 	}
 
 	public T GetComponentInChildren<T>() where T : Component {
