@@ -38,21 +38,32 @@ public class ChallengeTest {
 			C("10001", "10002", 17, 10), C("10002", "10001", 9, 12), C("10001", "10002", 5, 8), C("10002", "10001", 14, 3), C("10001", "10002", 7, 7),
 			C("10001", "10002", 20, 1)) + "]}");
 		server.Start();
-		using var julie = new Game(server, "10001");
-		string hub = julie.Do("wait 5", "click MultiMainMenu/BoutonDefi", "click ConnectFBDefiMenu/boutonConnect", "wait 3", "click ListeAmisDefiMenu/BoutonRetour", "wait 2", "show");
-		Assert.Contains(Hub + "#2/Defi/PrenomText \"À toi de jouer\"", hub);
-		Assert.Contains(Hub + "#2/Defi/PhotoJoueur", hub);
-		Assert.Single(hub.Split('\n'), l => l.Contains("\"En attente de réponse...\""));
-		Assert.Contains("\"Victoire !     17/10\"", hub);
-		Assert.Contains("\"Victoire !     9/12\"", hub);
-		Assert.Contains("\"Défaite !     5/8\"", hub);
-		Assert.Contains("\"Défaite !     14/3\"", hub);
-		Assert.Contains("MultiMainMenu/ScrollBarCursor", hub);
-		hub = julie.Do("click " + PathOf(hub, "\"en attente...\"").Replace("DefiText", "BoutonPlus"), "show");
-		Assert.Equal(2, hub.Split('\n').Count(l => l.Contains("\"En attente de réponse...\"")));
-		hub = julie.Do("click " + PathOf(hub, "\"derniers défis\"").Replace("DefiText", "BoutonPlus"), "drag MultiMainMenu/ScrollBarCursor -2000", "show");
-		Assert.Contains("\"Égalité !     7/7\"", hub);
-		Assert.Contains("\"Victoire !     20/1\"", hub);
+		string hub, device;
+		using (var julie = new Game(server, "10001")) {
+			device = julie.Device;
+			hub = julie.Do("wait 5", "click MultiMainMenu/BoutonDefi", "click ConnectFBDefiMenu/boutonConnect", "wait 3", "click ListeAmisDefiMenu/BoutonRetour", "wait 2", "show");
+			Assert.Contains(Hub + "#2/Defi/PrenomText \"À toi de jouer\"", hub);
+			Assert.Contains(Hub + "#2/Defi/PhotoJoueur", hub);
+			Assert.Single(hub.Split('\n'), l => l.Contains("\"En attente de réponse...\""));
+			Assert.Contains("\"Victoire !     17/10\"", hub);
+			Assert.Contains("\"Victoire !     9/12\"", hub);
+			Assert.Contains("\"Défaite !     5/8\"", hub);
+			Assert.Contains("\"Défaite !     14/3\"", hub);
+			Assert.Contains("MultiMainMenu/ScrollBarCursor", hub);
+			hub = julie.Do("click " + PathOf(hub, "\"en attente...\"").Replace("DefiText", "BoutonPlus"), "show");
+			Assert.Equal(2, hub.Split('\n').Count(l => l.Contains("\"En attente de réponse...\"")));
+			hub = julie.Do("click " + PathOf(hub, "\"derniers défis\"").Replace("DefiText", "BoutonPlus"), "drag MultiMainMenu/ScrollBarCursor -2000", "show");
+			Assert.Contains("\"Égalité !     7/7\"", hub);
+			Assert.Contains("\"Victoire !     20/1\"", hub);
+		}
+		// the linked phone starts again: the finished challenges keep their verdicts, also after the friends list,
+		// whose challenge button is off for Thomas (his challenge runs)
+		using var again = new Game(server, "10001", device: device);
+		Assert.Contains("\"Victoire !     17/10\"", again.Do("wait 5", "show"));
+		string amis = again.Do("click MultiMainMenu/BoutonDefi", "wait 3", "show");
+		Assert.Contains(Amis + "#3/Ami/NomJoueur \"Thomas Bernard\"", amis);
+		Assert.DoesNotContain(Amis + "#3/Ami/BoutonDefi [button]", amis);
+		Assert.Contains("\"Victoire !     17/10\"", again.Do("click ListeAmisDefiMenu/BoutonRetour", "wait 2", "show"));
 	}
 
 	[Fact]

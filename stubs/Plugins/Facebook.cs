@@ -1,10 +1,13 @@
 // Stand-in for the Prime31 Facebook plugin (FacebookAndroid, FacebookManager, Facebook, Prime31.P31Error,
-// Prime31.HTTPVerb): signs in the account named by the FB_USER setting, asks the Graph API of the
-// stand-in server (through http_proxy), and completes dialogs at once, printing what it does.
+// Prime31.HTTPVerb): signs in the account named by the FB_USER setting on a later frame (as the Facebook
+// app answers), asks the Graph API of the stand-in server (through http_proxy), and completes dialogs at
+// once, printing what it does.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -17,7 +20,8 @@ namespace Prime31
     public enum HTTPVerb { GET, POST }
 }
 
-public class FacebookManager
+// the object that receives the Facebook app's answers
+public class FacebookManager : MonoBehaviour
 {
     public static Action sessionOpenedEvent;
     public static Action<Prime31.P31Error> loginFailedEvent;
@@ -30,6 +34,7 @@ public class FacebookAndroid
 {
     static string user;
     static long lastRequestId;
+    static FacebookManager manager;
 
     public static void init(bool printDebug)
     {
@@ -38,12 +43,20 @@ public class FacebookAndroid
 
     public static void loginWithReadPermissions(string[] permissions)
     {
+        if (manager == null) manager = new GameObject("FacebookManager").AddComponent<FacebookManager>();
+        manager.StartCoroutine(Login(permissions));
+    }
+
+    // the outcome comes on the next frame
+    static IEnumerator Login(string[] permissions)
+    {
+        yield return null;
         string fbUser = Environment.GetEnvironmentVariable("FB_USER");
         if (string.IsNullOrEmpty(fbUser))
         {
             Console.WriteLine("facebook: login failed (no FB_USER account)");
             if (FacebookManager.loginFailedEvent != null) FacebookManager.loginFailedEvent(new Prime31.P31Error("no Facebook account: FB_USER is not set"));
-            return;
+            yield break;
         }
         user = fbUser;
         Console.WriteLine("facebook: signed in as " + user + " (" + string.Join(", ", permissions) + ")");

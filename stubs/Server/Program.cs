@@ -28,6 +28,7 @@ byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAEcAAABHCAIAAADa0
 
 void Save() => File.WriteAllText(stateFile, state.ToJsonString(json));
 JsonObject Ok(JsonNode payload = null) => new JsonObject { ["status"] = "1", ["success"] = "1", ["error"] = "0", ["payload"] = payload };
+JsonObject Refused(string message) => new JsonObject { ["status"] = "0", ["success"] = "0", ["error"] = "1", ["message"] = message };
 JsonNode User(string id) => users.FirstOrDefault(u => (string)u["id"] == id);
 string Name(string id, string field) => (string)User(id)?[field] ?? "";
 // The Facebook id of a player: the one sent, else the one linked to the device.
@@ -85,7 +86,7 @@ JsonObject Item(JsonNode c, string me)
 			return (200, Ok(new JsonObject { ["ukey"] = ukey }));
 		case "question":
 			if (s.Length < 3 || !state["ukeys"].AsObject().ContainsKey(s[2]) || !questions.ContainsKey(s[1]))
-				return (200, new JsonObject { ["status"] = "0", ["success"] = "0", ["error"] = "1", ["message"] = "unknown ukey" });
+				return (200, Refused("unknown ukey"));
 			return (200, Ok(questions[s[1]].DeepClone()));
 		case "appiphone/iphone/sendStats":
 			state["games"].AsArray().Add(new JsonObject { ["udid"] = form("udid"), ["id_fb"] = form("id_fb"), ["score"] = form("score"), ["series"] = form("series_reponses") });
@@ -149,14 +150,19 @@ JsonObject Item(JsonNode c, string me)
 		}
 		case "appiphone/getChallenges":
 		{
-			string me = Fb(s[2], s[3]);
+			// the player is the Facebook id of the path; a finished challenge is handed the first time, and again
+			// while its request is among the ids at the end of the path (the game still holds it as sent or waiting)
+			string me = s.Length > 3 ? s[3] : "";
+			if (me == "") return (200, Refused("no Facebook id"));
+			var held = s.Length > 4 ? s[4].Split(',').ToHashSet() : new HashSet<string>();
 			JsonArray sent = new JsonArray(), waiting = new JsonArray(), end = new JsonArray();
 			foreach (JsonNode c in Challenges().Where(c => (string)c["player1"] == me || (string)c["player2"] == me))
 			{
 				if (Ended(c))
 				{
-					if (c["handed"].AsArray().Any(h => (string)h == me)) continue;
-					c["handed"].AsArray().Add(me);
+					bool handed = c["handed"].AsArray().Any(h => (string)h == me);
+					if (handed && !held.Contains((string)c["request"])) continue;
+					if (!handed) c["handed"].AsArray().Add(me);
 					end.Add(Item(c, me));
 				}
 				else if ((string)c["player1"] == me) sent.Add(Item(c, me));
@@ -177,7 +183,7 @@ JsonObject Item(JsonNode c, string me)
 		case "picture":
 			return (200, png);
 	}
-	return (404, new JsonObject { ["status"] = "0", ["success"] = "0", ["error"] = "1", ["message"] = "unknown path" });
+	return (404, Refused("unknown path"));
 }
 
 var builder = WebApplication.CreateBuilder();
