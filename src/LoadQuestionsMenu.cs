@@ -133,6 +133,7 @@ public class LoadQuestionsMenu : Menu
 						MenuManager.ChangeMenu("MULTI_MAIN_MENU");
 					}
 				}
+				MenuManager.ChangeMenu("MULTI_MAIN_MENU");
 			}
 			else
 			{

@@ -2,7 +2,7 @@
  * Social networks page: Awake sets the header and wires five buttons, and SetLocalisationEN
  * translates the labels. Share handlers choose French or English text from Player.langue and hand
  * it to Utils.ShareFB or Utils.ShareTwitter; follow opens the matching Twitter account URL from
- * Config, and like only plays a sound.
+ * Config, and like opens the game's Facebook page.
  */
 using UnityEngine;
 
@@ -100,5 +100,6 @@ public class ReseauxMenu : Menu {
 	
 	private static void OnClickLikeFB() {
 		SoundManager.PlaySound (111);
+		Application.OpenURL(Config.URL_PAGE_FACEBOOK);
 	}
 }

@@ -16,6 +16,7 @@ public class TransitionMenu : Menu
 	
 	public override void Open()
 	{
+		SoundManager.PlaySound(211);
 		temps = Time.time;
 	}
 	

@@ -19,6 +19,7 @@ public class HelpTest {
 			Assert.Contains("facebook: dialog feed", social);
 			Assert.Contains("tweet: Es-tu incollable en #F1", social);
 			Assert.Contains("open url: https://twitter.com/ExampleRacingFr", social);
+			Assert.Contains("open url: https://www.facebook.com/ExampleRacingPage", social);
 		}
 		using (var again = new Game(server, "10001", device: device)) {
 			Assert.DoesNotContain("sound:", again.Do("wait 5", "click MenuBar/BoutonAide", "click AideMenu/BoutonSons"));

@@ -11,11 +11,13 @@ public class OfflineTest {
 			device = game.Device;
 		}
 		server.Start();
-		using (var game = new Game(server, device: device)) game.Do("wait 5");
+		using (var game = new Game(server, "10001", device: device)) game.Do("wait 5", "click MultiMainMenu/BoutonDefi", "click ConnectFBDefiMenu/boutonConnect", "wait 3");
 		server.Stop();
-		using var again = new Game(server, device: device);
-		string text = SoloGameTest.Start(again);
+		// the phone is linked to Facebook: the hub opens, then the failed Graph request the offline challenge screen
+		using var again = new Game(server, "10001", device: device);
+		string text = again.Do("wait 5", "click OfflineDefiMenu/BoutonRetour") + SoloGameTest.Start(again);
 		Assert.Contains("== SCREEN: MultiMainMenu ==", text);
+		Assert.Contains("== SCREEN: OfflineDefiMenu ==", text);
 		Assert.Contains("JeuMenu/ThemeText", text);
 	}
 }

@@ -36,6 +36,7 @@ public class SoloGameTest {
 		int points = Answer(game, 0);
 		text = game.Do("wait 80", "show");
 		Assert.Contains("== SCREEN: TransitionMenu ==", text);
+		Assert.Contains("sound: play Sons/211 (loop)", text);
 		Assert.Contains("RecordMenu/scoreRecord \"" + points + "\"", text);
 		text = game.Do("click RecordMenu/boutonSuivant", "show", "click ScoreMenu/BoutonTerminer");
 		Assert.Contains("ScoreMenu/ScoreText \"" + points + "\"", text);
