@@ -178,17 +178,17 @@ public class ChallengeAttenteScript : MonoBehaviour {
 			//determine if Victory or a Defeat
 			if(victory)
 			{
-				prenomJoueurText.text = "Victoire ! ";
+				prenomJoueurText.text = Player.langue != "fr" ? "Victory! " : "Victoire ! ";
 				barVictory.renderer.material = barWinMaterial;
 			}
 			else if(scorePlayer1 == scorePlayer2)
 			{
-				prenomJoueurText.text = "Égalité ! ";
+				prenomJoueurText.text = Player.langue != "fr" ? "Draw! " : "Égalité ! ";
 				barVictory.renderer.material = barEquMaterial;
 			}
 			else
 			{
-				prenomJoueurText.text = "Défaite ! ";
+				prenomJoueurText.text = Player.langue != "fr" ? "Defeat! " : "Défaite ! ";
 				barVictory.renderer.material = barLoseMaterial;
 			}
 			prenomJoueurText.text += "    " + scorePlayer1 + "/" + scorePlayer2;

@@ -85,6 +85,7 @@ public class ClassementGeneralMenu : Menu
         for (; cpt < Datas.RankingGeneral.Count - 1 && cpt < 8; cpt++)
         {
             arrayElemRanking[cpt].SetActive(true);
+            arrayElemRanking[cpt].transform.position = this.scrollPane.transform.position + new Vector3(0, -100 * cpt, 0);
             arrayElemRanking[cpt].transform.Find("NomJoueur").GetComponent<TextMesh>().text = (Datas.RankingGeneral[cpt + 1] as Hashtable)["last_name"].ToString();
             arrayElemRanking[cpt].transform.Find("NomJoueur").renderer.material.color = nomPrenomColor;
             arrayElemRanking[cpt].transform.Find("PrenomJoueur").GetComponent<TextMesh>().text = (Datas.RankingGeneral[cpt + 1] as Hashtable)["first_name"].ToString();

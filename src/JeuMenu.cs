@@ -351,7 +351,7 @@ public class JeuMenu : Menu
 
                     if (!stop)
                     {
-                        reponse["reponse_relle"] = (arrayTemporaire[UnityEngine.Random.Range(0, arrayTemporaire.Count - 1)] as Hashtable)["reponse"];
+                        reponse["reponse_relle"] = (arrayTemporaire[UnityEngine.Random.Range(0, arrayTemporaire.Count)] as Hashtable)["reponse"];
                     }
                 }
                 reponse["points"] = reponse["points"].ToString();

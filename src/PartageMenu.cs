@@ -37,7 +37,7 @@ public class PartageMenu : MonoBehaviour
   private void OnClickBoutonSMS()
   {
 	SoundManager.PlaySound(111);
-    Application.OpenURL("sms:?body=" + descShareTwitter +" "+Config.URL_REDIRECTION);
+    Application.OpenURL("sms:?body=" + System.Uri.EscapeDataString(descShareTwitter +" "+Config.URL_REDIRECTION));
   }
 
   private void OnClickBoutonTwitter()

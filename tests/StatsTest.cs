@@ -25,7 +25,7 @@ public class StatsTest {
 		Assert.Contains(bar + "6/ScoreText \"" + p + "\"", text);
 		text = game.Do("click " + bar + "2/BoutonPartager", "wait 1", "click PartageMenu/BoutonFB", "click PartageMenu/BoutonSMS", "click PartageMenu/BoutonTwitter");
 		Assert.Contains("facebook: dialog feed", text);
-		Assert.Contains("open url: sms:?body=Mon meilleur score sur 78 Laps est de " + p + " point(s)", text);
+		Assert.Contains("open url: sms:?body=Mon%20meilleur%20score%20sur%2078%20Laps%20est%20de%20" + p + "%20point%28s%29", text);
 		Assert.Contains("tweet: Mon meilleur score", text);
 		text = game.Do("show");
 		Assert.Contains("PartageMenu/TweetText", text);
