@@ -55,26 +55,26 @@ public class AideMenu : Menu {
 	/// Static because it reads no fields of the menu.
 	/// </summary>
 	private static void OnClickRegles() {
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		MenuManager.ChangeMenu ("REGLES_MENU");
 	}
 	
 	private static void OnClickSons() {
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		MenuManager.ChangeMenu ("SONS_MENU");
 	}
 	
 	private static void OnClickReseauxSociaux() {
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		MenuManager.ChangeMenu ("RESEAUX_MENU");
 	}
 	
 	private static void OnClickRetour() {
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		if (Player.modeMulti)
 			MenuManager.ChangeMenu ("MULTI_MAIN_MENU");
 		else

@@ -51,8 +51,8 @@ public class AmiBarScript : MonoBehaviour {
     }
 
     void OnClickDefi() {
-        SoundManager.PlaySound(111);
-        SoundManager.PlaySound(119);
+        SoundManager.PlaySound(IdSons.BUTTON2);
+        SoundManager.PlaySound(IdSons.FADE_MENU2);
         Player.nomAdversaire = nom;
         Player.prenomAdversaire = prenom;
         Player.pictureAdversaire = picture;

@@ -122,14 +122,14 @@ public class ChallengeAttenteScript : MonoBehaviour {
     }
 
     void OnClickSupprimer(){
-        SoundManager.PlaySound(111);
+        SoundManager.PlaySound(IdSons.BUTTON2);
         OnlineManager.CancelChallenge(id_request);
     }
 
     void OnClickDefi(){
 		Player.inviteNewFriends = false;
-        SoundManager.PlaySound(111);
-        SoundManager.PlaySound(119);
+        SoundManager.PlaySound(IdSons.BUTTON2);
+        SoundManager.PlaySound(IdSons.FADE_MENU2);
         Player.id_requestDefi = id_request;
         Player.nomAdversaire = nomAdversaire;
         Player.prenomAdversaire = prenomAdversaire;
@@ -209,8 +209,8 @@ public class ChallengeAttenteScript : MonoBehaviour {
 	void OnClickBackDefi()
 	{
 		//change the Afficher Score page with the informations from the players
-        SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+        SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
         Player.id_requestDefi = id_request;
         Player.nomAdversaire = nomAdversaire;
         Player.prenomAdversaire = prenomAdversaire;

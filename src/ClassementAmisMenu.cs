@@ -121,7 +121,7 @@ public class ClassementAmisMenu : Menu
 	
 	private void OnClickInviteFriends()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		if (Player.langue == "fr")
 			Utils.InviteFriends("78 Laps", "Teste tes connaissances en Formule 1 et rejoins moi sur le jeu 78 Laps !");
 		else Utils.InviteFriends("78 Laps", "Test your knowledges in Formula One and join me on the 78 Laps game!");

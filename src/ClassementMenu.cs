@@ -41,15 +41,15 @@ public class ClassementMenu : Menu
 
     void OnClickClassementGeneral()
     {
-        SoundManager.PlaySound(111);
-        SoundManager.PlaySound(119);
+        SoundManager.PlaySound(IdSons.BUTTON2);
+        SoundManager.PlaySound(IdSons.FADE_MENU2);
         MenuManager.ChangeMenu("CLASSEMENT_GENERAL_MENU");
     }
 
     void OnClickClassementAmis()
     {
-        SoundManager.PlaySound(111);
-        SoundManager.PlaySound(119);
+        SoundManager.PlaySound(IdSons.BUTTON2);
+        SoundManager.PlaySound(IdSons.FADE_MENU2);
         MenuManager.ChangeMenu("CLASSEMENT_AMIS_MENU");
     }
 

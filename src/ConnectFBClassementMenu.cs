@@ -44,7 +44,7 @@ public class ConnectFBClassementMenu : Menu
 
     void OnClickConnect()
     {
-        SoundManager.PlaySound(111);
+        SoundManager.PlaySound(IdSons.BUTTON2);
 
         if (!Player.LAUNCH_FB_CONNECT)
         {

@@ -41,7 +41,7 @@ public class ConnectFBDefiMenu : Menu {
     }
 
 	static void OnClickConnect() {
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		// The flag lets only the first tap start a login. The callback is stored before login
 		// begins, so it is in place when the picture load reports back.

@@ -243,7 +243,7 @@ public class JeuMenu : Menu
 
     void OnClickBoutonValider()
     {
-        SoundManager.PlaySound(111);
+        SoundManager.PlaySound(IdSons.BUTTON2);
         this.OnClickValider(false);
     }
 
@@ -381,7 +381,7 @@ public class JeuMenu : Menu
 
     void OnClickPass3Secondes()
     {
-        SoundManager.PlaySound(111);
+        SoundManager.PlaySound(IdSons.BUTTON2);
         NbsecondesElapsed = NbsecondesElapsed + pass_time;
 
         if (NbsecondesElapsed > game_time)

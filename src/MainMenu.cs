@@ -61,8 +61,8 @@ public class MainMenu : Menu {
 	///</summary>
 	static void OnClickJouer()
 	{
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		
 		Player.reponsesAdversaire = new System.Collections.ArrayList();
 		
@@ -85,8 +85,8 @@ public class MainMenu : Menu {
 	///</summary>
 	static void OnClickMesStats()
 	{
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		
 		MenuManager.ChangeMenu("MES_STATS_MENU");
 	}
@@ -96,8 +96,8 @@ public class MainMenu : Menu {
 	///</summary>
 	static void OnClickClassement()
 	{
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		
 		if(!Application.isEditor)
 		{

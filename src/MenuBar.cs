@@ -46,8 +46,8 @@ public class MenuBar : MonoBehaviour {
 			modeText.text = "mode défis";
 		}
 		
-		SoundManager.PlaySound (111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound (IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		MenuManager.ChangeMenu ("MAIN_MENU");
 	}
 	
@@ -60,21 +60,21 @@ public class MenuBar : MonoBehaviour {
 			modeText.text = "mode solo";
 		}
 		
-		SoundManager.PlaySound (111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound (IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		MenuManager.ChangeMenu ("MULTI_MAIN_MENU");
 	}
 	
 	private static void OnClickTrophee() {
-		SoundManager.PlaySound (111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound (IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		
 		GameCenter.ShowAchievements();
 	}
 	
 	private static void OnClickAide() {
-		SoundManager.PlaySound (111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound (IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		MenuManager.ChangeMenu ("AIDE_MENU");
 	}
 }

@@ -134,7 +134,7 @@ public class MesStatsMenu : Menu
 	
 	private void OnClickPartagerScoreMoyen()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{
@@ -148,7 +148,7 @@ public class MesStatsMenu : Menu
 	
 	private void OnClickPartagerBestScore()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{
@@ -162,7 +162,7 @@ public class MesStatsMenu : Menu
 	
 	private void OnClickPartagerNbPartiesJouees()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{
@@ -176,7 +176,7 @@ public class MesStatsMenu : Menu
 	
 	private void OnClickPartagerBonnesReponses()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{
@@ -190,7 +190,7 @@ public class MesStatsMenu : Menu
 
 	private void OnClickPartagerMeilleureReponse()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{
@@ -204,7 +204,7 @@ public class MesStatsMenu : Menu
 	
 	private void OnClickPartagerScoreTotal()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{

@@ -313,8 +313,8 @@ public class MultiMainMenu : Menu
 
     static void OnClickDefi()
     {
-        SoundManager.PlaySound(111);
-        SoundManager.PlaySound(119);
+        SoundManager.PlaySound(IdSons.BUTTON2);
+        SoundManager.PlaySound(IdSons.FADE_MENU2);
 
         if (!Application.isEditor)
         {
@@ -730,7 +730,7 @@ public class MultiMainMenu : Menu
 
     void OnClickInviteFriends()
     {
-        SoundManager.PlaySound(111);
+        SoundManager.PlaySound(IdSons.BUTTON2);
 
         Player.inviteNewFriends = true;
 

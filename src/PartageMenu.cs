@@ -30,19 +30,19 @@ public class PartageMenu : MonoBehaviour
 
   private void OnClickBoutonFB()
   {
- 	SoundManager.PlaySound(111);
+ 	SoundManager.PlaySound(IdSons.BUTTON2);
   	Utils.ShareFB(titleShareFB, descShareFB);
   }
 
   private void OnClickBoutonSMS()
   {
-	SoundManager.PlaySound(111);
+	SoundManager.PlaySound(IdSons.BUTTON2);
     Application.OpenURL("sms:?body=" + System.Uri.EscapeDataString(descShareTwitter +" "+Config.URL_REDIRECTION));
   }
 
   private void OnClickBoutonTwitter()
   {
-    SoundManager.PlaySound(111);
+    SoundManager.PlaySound(IdSons.BUTTON2);
     Utils.ShareTwitter(descShareTwitter, this);
   }
 

@@ -54,15 +54,15 @@ public class RecordMenu : Menu
 	
 	private void OnClickSuivant()
 	{
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		
 		MenuManager.ChangeMenu("SCORE_MENU");
 	}
 	
 	private void OnClickPartager()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{

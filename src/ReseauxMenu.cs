@@ -53,7 +53,7 @@ public class ReseauxMenu : Menu {
 	
 	private static void OnClickPartageFB() {
 		Debug.Log ("OnClickPartageFB");
-		SoundManager.PlaySound (111);
+		SoundManager.PlaySound (IdSons.BUTTON2);
 		
 		// Both texts are built on each click; only the one matching the language is sent.
 		string texteFR = "Tu veux tester tes connaissances en Formule 1 ? Joue à 78 Laps ! Tu as 78 secondes pour répondre au maximum de questions sur un thème #F1 commençant par une lettre donnée.";
@@ -73,7 +73,7 @@ public class ReseauxMenu : Menu {
 	
 	private static void OnClickPartageTwitter() {
 		Debug.Log ("OnClickPartageTwitter");
-		SoundManager.PlaySound (111);
+		SoundManager.PlaySound (IdSons.BUTTON2);
 		
 		string texteFR = "Es-tu incollable en #F1 ? Répond au maximum de questions commençant par une lettre donnée sur le jeu #78Laps";
 		string texteEN = "Unbeatable in F1? Find as many right answers as possible from a category with a given letter in #78Laps game";
@@ -87,7 +87,7 @@ public class ReseauxMenu : Menu {
 	}
 	
 	private static void OnClickSuivreTwitter() {
-		SoundManager.PlaySound (111);
+		SoundManager.PlaySound (IdSons.BUTTON2);
 		
 		if (Player.langue == Config.LOC_FR) {
 			// Application.OpenURL hands the address to the system to open outside the game.
@@ -99,7 +99,7 @@ public class ReseauxMenu : Menu {
 	}
 	
 	private static void OnClickLikeFB() {
-		SoundManager.PlaySound (111);
+		SoundManager.PlaySound (IdSons.BUTTON2);
 		Application.OpenURL(Config.URL_PAGE_FACEBOOK);
 	}
 }

@@ -55,15 +55,15 @@ public class ScoreMenu : Menu
 	
 	private void OnClickTerminer()
 	{
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		
 		MenuManager.ChangeMenu("MAIN_MENU");
 	}
 	
 	private void OnClickPartager()
 	{
-		SoundManager.PlaySound(111);
+		SoundManager.PlaySound(IdSons.BUTTON2);
 		
 		if(Player.langue == "fr")
 		{

@@ -65,8 +65,8 @@ public class VersusDefiMenu : Menu
 	
 	private void OnClickDepart()
 	{
-		SoundManager.PlaySound(111);
-		SoundManager.PlaySound(119);
+		SoundManager.PlaySound(IdSons.BUTTON2);
+		SoundManager.PlaySound(IdSons.FADE_MENU2);
 		Player.reponsesAdversaire = new ArrayList();
 		if (Player.firstTime)
 		{
