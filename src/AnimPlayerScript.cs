@@ -43,7 +43,7 @@ public class AnimPlayerScript : MonoBehaviour {
 		int sizeX = Convert.ToInt32(animDimensions[2]);
 		int sizeY = Convert.ToInt32(animDimensions[3]);
 		
-		Texture2D tex = (Texture2D)texturesAnim[Convert.ToInt32(animDimensions[4])];
+		Texture2D tex = texturesAnim[Convert.ToInt32(animDimensions[4])];
 		
 		Vector2 offset = new Vector2((float)posX/(float)tex.width,1-(float)(posY+sizeY)/(float)tex.height);
 		

@@ -35,8 +35,7 @@ public class DecompteMenu : Menu
         FeuRouge4.SetActive(true);
         FeuRouge5.SetActive(true);
         FeuxVerts.SetActive(false);
-        System.Collections.ArrayList arrayTemporaire = Utils.ReorderQuestions(Datas.questions);
-        Datas.questions = arrayTemporaire;
+        Datas.questions = Utils.ReorderQuestions(Datas.questions);
     }
 
     public override void Close()

@@ -324,7 +324,7 @@ public class JeuMenu : Menu
                         break;
                     }
                 }
-                Player.bonusSeries += (int)Datas.series[minimalKey];
+                Player.bonusSeries += Datas.series[minimalKey];
 
                 if (this.cumulReponses > Player.suiteReponses)
                 {
@@ -428,7 +428,7 @@ public class JeuMenu : Menu
                 break;
             }
         }
-        Player.bonusSeries += (int)Datas.series[minimalKey];
+        Player.bonusSeries += Datas.series[minimalKey];
 
         if (this.cumulReponses > Player.suiteReponses)
         {

@@ -368,7 +368,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Datas.RankingGeneral[idGeneral])["id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Datas.RankingGeneral[idGeneral]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Datas.RankingGeneral[idGeneral]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPicturePlayers(string.Empty);
 				}
 				else
@@ -467,7 +467,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Datas.RankingAmis[idFriend])["id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Datas.RankingAmis[idFriend]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Datas.RankingAmis[idFriend]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPictureAmis(string.Empty);
 				}
 				else
@@ -690,7 +690,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Player.amisJoue[idAmi])["id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Player.amisJoue[idAmi]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Player.amisJoue[idAmi]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPictureAmi(string.Empty);
 				}
 				else
@@ -704,7 +704,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Player.amisExt[idAmi - Player.amisJoue.Count])["id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Player.amisExt[idAmi - Player.amisJoue.Count]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Player.amisExt[idAmi - Player.amisJoue.Count]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPictureAmi(string.Empty);
 				}
 				else
@@ -970,7 +970,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Player.sentChallenges[idChallenge])["opponent_id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Player.sentChallenges[idChallenge]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Player.sentChallenges[idChallenge]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPictureChallenge(string.Empty);
 				}
 				else
@@ -984,7 +984,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Player.waitingChallenges[idChallenge - Player.sentChallenges.Count])["opponent_id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Player.waitingChallenges[idChallenge - Player.sentChallenges.Count]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Player.waitingChallenges[idChallenge - Player.sentChallenges.Count]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPictureChallenge(string.Empty);
 				}
 				else
@@ -998,7 +998,7 @@ public static class OnlineManager
 				string id_fb = ((Hashtable)Player.endChallenges[idChallenge - Player.sentChallenges.Count - Player.waitingChallenges.Count])["opponent_id_fb"].ToString();
 				if(picturesLoaded.ContainsKey(id_fb))
 				{
-					((Hashtable)Player.endChallenges[idChallenge - Player.sentChallenges.Count - Player.waitingChallenges.Count]).Add("picture",(Texture2D)picturesLoaded[id_fb]);
+					((Hashtable)Player.endChallenges[idChallenge - Player.sentChallenges.Count - Player.waitingChallenges.Count]).Add("picture",picturesLoaded[id_fb]);
 					LoadFBPictureChallenge(string.Empty);
 				}
 				else
