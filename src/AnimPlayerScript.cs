@@ -34,9 +34,9 @@ public class AnimPlayerScript : MonoBehaviour {
 	void Update () {
 		index = (int)((Time.time - startTime) * framesPerSecond) + firstIndex;
 		index = index % framesOrder.Count;
-		int i2 = Convert.ToInt32(framesOrder[index]);
+		int frame = Convert.ToInt32(framesOrder[index]);
 		
-		ArrayList animDimensions = (ArrayList)framesUV[i2];
+		ArrayList animDimensions = (ArrayList)framesUV[frame];
 		
 		int posX = Convert.ToInt32(animDimensions[0]);
 		int posY = Convert.ToInt32(animDimensions[1]);

@@ -50,7 +50,7 @@ public class JeuMenu : Menu
 
         this.transform.Find("KeyboardDisplay").GetComponent<BoutonScript>().onClick = OnClickReponse;
         this.transform.Find("BoutonRetour").GetComponent<BoutonScript>().onClick = this.OnClickBackMainMenu;
-        this.transform.Find("Background").GetComponentInChildren<BoutonScript>().onClick = this.OnClickPass3Secondes;
+        this.transform.Find("Background").GetComponentInChildren<BoutonScript>().onClick = this.OnClickPasser;
 
         this.boutonValider = this.transform.Find("BoutonValider");
         this.boutonValider.GetComponent<BoutonScript>().onClick = this.OnClickBoutonValider;
@@ -264,9 +264,9 @@ public class JeuMenu : Menu
             if (!pass && !boucle)
             {
                 Player.nbQuestionsRepondues++;
-                ArrayList arrayTemporaire = (ArrayList)currentQuestion["reponses"];
+                ArrayList reponses = (ArrayList)currentQuestion["reponses"];
 
-                foreach (Hashtable reponseTemp in arrayTemporaire)
+                foreach (Hashtable reponseTemp in reponses)
                 {
                     if (Utils.RemoveDiacritics(textFieldValue).ToLower()[0] == Utils.RemoveDiacritics(reponseTemp["reponse"].ToString()).ToLower()[0] && Utils.CompareAnswers(textFieldValue, reponseTemp["reponse"].ToString()))
                     {
@@ -338,8 +338,8 @@ public class JeuMenu : Menu
                 if (reponse["reponse_relle"].ToString() == string.Empty)
                 {
                     bool stop = false;
-                    ArrayList arrayTemporaire = (ArrayList)currentQuestion["reponses"];
-                    foreach (Hashtable reponseTemp in arrayTemporaire)
+                    ArrayList reponses = (ArrayList)currentQuestion["reponses"];
+                    foreach (Hashtable reponseTemp in reponses)
                     {
                         if (reponseTemp["difficulte"].ToString() == "0")
                         {
@@ -351,7 +351,7 @@ public class JeuMenu : Menu
 
                     if (!stop)
                     {
-                        reponse["reponse_relle"] = (arrayTemporaire[UnityEngine.Random.Range(0, arrayTemporaire.Count)] as Hashtable)["reponse"];
+                        reponse["reponse_relle"] = (reponses[UnityEngine.Random.Range(0, reponses.Count)] as Hashtable)["reponse"];
                     }
                 }
                 reponse["points"] = reponse["points"].ToString();
@@ -379,7 +379,7 @@ public class JeuMenu : Menu
         keyboard.text = currentQuestion["lettre"].ToString();
     }
 
-    void OnClickPass3Secondes()
+    void OnClickPasser()
     {
         SoundManager.PlaySound(IdSons.BUTTON2);
         NbsecondesElapsed = NbsecondesElapsed + pass_time;

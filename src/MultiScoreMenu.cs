@@ -202,11 +202,11 @@ public class MultiScoreMenu : Menu
                     suiteRepCor = 0;
                 }
                 int serie = 0;
-                foreach (int num in reponsesSeries)
+                foreach (int key in reponsesSeries)
                 {
-                    if (suiteRepCor == num)
+                    if (suiteRepCor == key)
                     {
-                        serie = num;
+                        serie = key;
                     }
                 }
                 if(serie > 0)
@@ -607,11 +607,11 @@ public class MultiScoreMenu : Menu
                 suiteRepCor = 0;
             }
             int serie = 0;
-            foreach (int num in reponsesSeries)
+            foreach (int key in reponsesSeries)
             {
-                if (suiteRepCor == num)
+                if (suiteRepCor == key)
                 {
-                    serie = num;
+                    serie = key;
                 }
             }
             if (serie > 0)
