@@ -51,9 +51,6 @@ public class AideMenu : Menu {
 	}
 	
 	
-	/// <summary>
-	/// Static because it reads no fields of the menu.
-	/// </summary>
 	private static void OnClickRegles() {
 		SoundManager.PlaySound(IdSons.BUTTON2);
 		SoundManager.PlaySound(IdSons.FADE_MENU2);

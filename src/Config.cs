@@ -10,10 +10,6 @@ public static class Config {
 	public const string LOC_FR = "fr";
 	public const string LOC_EN = "en";
 
-	/// <summary>
-	/// Because it is const, its value is copied into every caller at compile time, unlike the
-	/// static strings below, which are read when the code runs.
-	/// </summary>
 	public const bool SERVER_ACTIVE = true;
 
 	public static string URL_SERVER = "https://quiz-server.example/";

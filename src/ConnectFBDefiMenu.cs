@@ -62,7 +62,6 @@ public class ConnectFBDefiMenu : Menu {
 
 		Player.GetChallenges();
 
-		// This literal equals MenuManager.LISTE_AMIS_DEFI_MENU.
-		MenuManager.ChangeMenu("LISTE_AMIS_DEFI_MENU");
+		MenuManager.ChangeMenu(MenuManager.LISTE_AMIS_DEFI_MENU);
     }
 }

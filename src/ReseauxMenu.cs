@@ -79,7 +79,6 @@ public class ReseauxMenu : Menu {
 		string texteEN = "Unbeatable in F1? Find as many right answers as possible from a category with a given letter in #78Laps game";
 		
 		if (Player.langue == Config.LOC_FR) {
-			// Twitter gets no picture; null is passed as the second argument.
 			Utils.ShareTwitter(texteFR, null);
 		} else {
 			Utils.ShareTwitter(texteEN, null);
@@ -90,7 +89,6 @@ public class ReseauxMenu : Menu {
 		SoundManager.PlaySound (IdSons.BUTTON2);
 		
 		if (Player.langue == Config.LOC_FR) {
-			// Application.OpenURL hands the address to the system to open outside the game.
 			Application.OpenURL(Config.URL_ACCOUNT_TWITTER_FR);
 		} else {
 			Application.OpenURL(Config.URL_ACCOUNT_TWITTER_EN);

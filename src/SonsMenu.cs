@@ -56,8 +56,6 @@ public class SonsMenu : Menu {
 	public override void Open () {
 		
 		if (SoundManager.sonActive) {
-			// sharedMaterial swaps the asset reference for this renderer without making a
-			// per-object copy.
 			boutonSonOn.renderer.sharedMaterial = sonOnOverMaterial;
 			boutonSonOn.GetComponent<BoutonScript>().normalMaterial = sonOnOverMaterial;
 			boutonSonOff.renderer.sharedMaterial = sonOffMaterial;
@@ -88,10 +86,6 @@ public class SonsMenu : Menu {
 		
 	}
 	
-	/// <summary>
-	/// An instance method, unlike OnClickRetour, because it reads the material fields of this
-	/// component.
-	/// </summary>
 	private void OnClickSonOn() {
 		SoundManager.PlaySound(113);
 		// The state is changed in SoundManager first, then the pair is repainted to match what
@@ -137,9 +131,6 @@ public class SonsMenu : Menu {
 		boutonMusicOff.GetComponent<BoutonScript>().normalMaterial = sonOffOverMaterial;
 	}
 	
-	/// <summary>
-	/// Static because, unlike the toggles, it needs no materials.
-	/// </summary>
 	private static void OnClickRetour() {
 		SoundManager.PlaySound (112);
 		MenuManager.ChangeMenu ("AIDE_MENU");
